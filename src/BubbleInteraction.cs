@@ -201,7 +201,6 @@ public class BubbleInteraction : MonoBehaviour
         if (b.IsCorrect())
         {
             b.Correct();
-            voice.PlayDescriptionVoice(1);
             EndInteract();
         }
         else
