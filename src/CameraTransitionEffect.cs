@@ -37,103 +37,103 @@ public class CameraTransitionEffect : MonoBehaviour
 
         // Values are passed by position, so the order inside each case matters. An effect not
         // listed here gets an empty array.
-        List<object> b = new List<object>();
+        List<object> values = new List<object>();
         switch (transitionEffect)
         {
             case CameraTransitions.CameraTransitionEffects.CrossZoom:
-                b.Add(Random.Range(0.3f, 0.6f));
-                b.Add(20.0f);
+                values.Add(Random.Range(0.3f, 0.6f));
+                values.Add(20.0f);
                 break;
             case CameraTransitions.CameraTransitionEffects.Cube:
-                b.Add(Random.Range(0.5f, 0.9f));
-                b.Add(Random.Range(0f, 0.8f));
-                b.Add(Random.Range(0.2f, 0.6f));
-                b.Add(Random.Range(0f, 4f));
+                values.Add(Random.Range(0.5f, 0.9f));
+                values.Add(Random.Range(0f, 0.8f));
+                values.Add(Random.Range(0.2f, 0.6f));
+                values.Add(Random.Range(0f, 4f));
                 break;
             case CameraTransitions.CameraTransitionEffects.Doom:
                 // The integer overload of Random.Range excludes its max, so this gives 5 to 9.
-                b.Add(Random.Range(5, 10));
-                b.Add(Random.Range(1f, 5f));
-                b.Add(Random.Range(0f, 0.25f));
-                b.Add(Random.Range(0.5f, 3f));
+                values.Add(Random.Range(5, 10));
+                values.Add(Random.Range(1f, 5f));
+                values.Add(Random.Range(0f, 0.25f));
+                values.Add(Random.Range(0.5f, 3f));
                 break;
             case CameraTransitions.CameraTransitionEffects.FadeToColor:
-                b.Add(Random.Range(0.2f, 0.4f));
-                b.Add(NiceColor());
+                values.Add(Random.Range(0.2f, 0.4f));
+                values.Add(NiceColor());
                 break;
             case CameraTransitions.CameraTransitionEffects.FadeToGrayscale:
-                b.Add(Random.Range(0.2f, 0.6f));
+                values.Add(Random.Range(0.2f, 0.6f));
                 break;
             case CameraTransitions.CameraTransitionEffects.Flash:
-                b.Add(Random.Range(0.2f, 0.4f));
-                b.Add(Random.Range(2f, 4f));
-                b.Add(Random.Range(0.4f, 0.6f));
-                b.Add(Random.Range(2f, 4f));
-                b.Add(NiceColor());
+                values.Add(Random.Range(0.2f, 0.4f));
+                values.Add(Random.Range(2f, 4f));
+                values.Add(Random.Range(0.4f, 0.6f));
+                values.Add(Random.Range(2f, 4f));
+                values.Add(NiceColor());
                 break;
             case CameraTransitions.CameraTransitionEffects.Flip:
-                b.Add((Random.value > 0.5f) ? CameraTransitions.CameraTransitionFlip.Modes.Horizontal : CameraTransitions.CameraTransitionFlip.Modes.Vertical);
+                values.Add((Random.value > 0.5f) ? CameraTransitions.CameraTransitionFlip.Modes.Horizontal : CameraTransitions.CameraTransitionFlip.Modes.Vertical);
                 break;
             case CameraTransitions.CameraTransitionEffects.Fold:
-                b.Add((Random.value > 0.5f) ? CameraTransitions.CameraTransitionFold.Modes.Horizontal : CameraTransitions.CameraTransitionFold.Modes.Vertical);
+                values.Add((Random.value > 0.5f) ? CameraTransitions.CameraTransitionFold.Modes.Horizontal : CameraTransitions.CameraTransitionFold.Modes.Vertical);
                 break;
             case CameraTransitions.CameraTransitionEffects.Glitch:
-                b.Add(Random.Range(0.3f, 0.6f));
+                values.Add(Random.Range(0.3f, 0.6f));
                 break;
             case CameraTransitions.CameraTransitionEffects.LinearBlur:
-                b.Add(Random.Range(0.1f, 0.25f));
+                values.Add(Random.Range(0.1f, 0.25f));
                 // This gives 6 or 7, since the integer max is excluded.
-                b.Add(Random.Range(6, 8));
+                values.Add(Random.Range(6, 8));
                 break;
             case CameraTransitions.CameraTransitionEffects.Mosaic:
-                Vector2 v2 = Vector2.zero;
+                Vector2 direction = Vector2.zero;
                 // Flooring gives -2 to 1 per axis, and 2 only when the float hits its max. The
                 // loop rejects (0, 0), so there is always a direction.
-                while (v2 == Vector2.zero)
+                while (direction == Vector2.zero)
                 {
-                    v2 = new Vector2(Mathf.Floor(Random.Range(-2f, 2f)), Mathf.Floor(Random.Range(-2f, 2f)));
+                    direction = new Vector2(Mathf.Floor(Random.Range(-2f, 2f)), Mathf.Floor(Random.Range(-2f, 2f)));
                 }
-                b.Add(v2);
-                b.Add(Random.value > 0.5f);
+                values.Add(direction);
+                values.Add(Random.value > 0.5f);
                 break;
             case CameraTransitions.CameraTransitionEffects.PageCurl:
-                b.Add(Random.Range(0.0f, 90.0f));
-                b.Add(Random.Range(0.1f, 0.5f));
-                b.Add(true);
+                values.Add(Random.Range(0.0f, 90.0f));
+                values.Add(Random.Range(0.1f, 0.5f));
+                values.Add(true);
                 break;
             case CameraTransitions.CameraTransitionEffects.Pixelate:
-                b.Add(Random.Range(5f, 100f));
+                values.Add(Random.Range(5f, 100f));
                 break;
             case CameraTransitions.CameraTransitionEffects.Radial:
-                b.Add(Random.value > 0.5f);
+                values.Add(Random.value > 0.5f);
                 break;
             case CameraTransitions.CameraTransitionEffects.RandomGrid:
                 // Grid counts are each 5 to 9.
-                b.Add(Random.Range(5, 10));
-                b.Add(Random.Range(5, 10));
-                b.Add(Random.Range(0.25f, 0.75f));
+                values.Add(Random.Range(5, 10));
+                values.Add(Random.Range(5, 10));
+                values.Add(Random.Range(0.25f, 0.75f));
                 break;
             case CameraTransitions.CameraTransitionEffects.SmoothCircle:
-                b.Add(Random.value > 0.5f);
-                b.Add(Random.Range(0.1f, 0.4f));
-                b.Add(Vector2.one * Random.Range(0.4f, 0.6f));
+                values.Add(Random.value > 0.5f);
+                values.Add(Random.Range(0.1f, 0.4f));
+                values.Add(Vector2.one * Random.Range(0.4f, 0.6f));
                 break;
             case CameraTransitions.CameraTransitionEffects.SmoothLine:
                 // The angle stays below 360.
-                b.Add(Random.Range(0f, 359.9f));
-                b.Add(Random.Range(0.1f, 0.4f));
+                values.Add(Random.Range(0f, 359.9f));
+                values.Add(Random.Range(0.1f, 0.4f));
                 break;
             case CameraTransitions.CameraTransitionEffects.Valentine:
-                b.Add(Random.Range(10f, 50f));
-                b.Add(NiceColor());
+                values.Add(Random.Range(10f, 50f));
+                values.Add(NiceColor());
                 break;
             case CameraTransitions.CameraTransitionEffects.WarpWave:
-                b.Add((Random.value > 0.5f) ? CameraTransitions.CameraTransitionWarpWave.Modes.Horizontal : CameraTransitions.CameraTransitionWarpWave.Modes.Vertical);
-                b.Add(Random.Range(0.1f, 2.0f));
+                values.Add((Random.value > 0.5f) ? CameraTransitions.CameraTransitionWarpWave.Modes.Horizontal : CameraTransitions.CameraTransitionWarpWave.Modes.Vertical);
+                values.Add(Random.Range(0.1f, 2.0f));
                 break;
         }
 
-        cameraTransition.DoTransition(transitionEffect, camera1, camera2, cameraTransition.Time, b.ToArray());
+        cameraTransition.DoTransition(transitionEffect, camera1, camera2, cameraTransition.Time, values.ToArray());
     }
 
 
